@@ -1,0 +1,68 @@
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Xaml.Behaviors;
+
+namespace ezZip.Behavior;
+
+/// <summary>
+/// Shows bullets in place of the text while the box is unfocused and restores the real text on
+/// focus.
+/// </summary>
+internal sealed class MaskTextBoxBehavior : Behavior<TextBox>
+{
+    public static readonly DependencyProperty KeepMaskProperty =
+        DependencyProperty.Register(nameof(KeepMask), typeof(object), typeof(MaskTextBoxBehavior), new FrameworkPropertyMetadata(false));
+
+    public bool KeepMask
+    {
+        get => (bool)GetValue(KeepMaskProperty);
+        set => SetValue(KeepMaskProperty, value);
+    }
+
+    protected override void OnAttached()
+    {
+        base.OnAttached();
+
+        // Masking at attach time stores the current text. Text set after this and before the first
+        // focus is not recorded.
+        MaskingText();
+
+        AssociatedObject.GotFocus += OnGotFocus;
+        AssociatedObject.LostFocus += OnLostFocus;
+    }
+
+    protected override void OnDetaching()
+    {
+        base.OnDetaching();
+
+        AssociatedObject.GotFocus -= OnGotFocus;
+        AssociatedObject.LostFocus -= OnLostFocus;
+    }
+
+    private void MaskingText()
+    {
+        _actualText = AssociatedObject.Text;
+        // The mask keeps the length, so "abc" shows as three bullets.
+        AssociatedObject.Text = new string('•', _actualText.Length);
+    }
+
+    private void UnmaskingText()
+    {
+        AssociatedObject.Text = _actualText;
+    }
+
+    private void OnGotFocus(object s, RoutedEventArgs e)
+    {
+        UnmaskingText();
+    }
+
+    /// <summary>
+    /// The text is saved again on every focus loss, so edits made while focused are kept.
+    /// </summary>
+    private void OnLostFocus(object s, RoutedEventArgs e)
+    {
+        MaskingText();
+    }
+
+    private string _actualText = string.Empty;
+}

@@ -1,0 +1,11 @@
+namespace ezZip.Enums;
+
+/// <summary>
+/// Says where a password prompt came from: opening an archive or compression history.
+/// </summary>
+public enum EnterPasswordModeEnum
+{
+    Archive,
+
+    History_Compress
+}

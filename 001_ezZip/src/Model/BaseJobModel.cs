@@ -1,0 +1,83 @@
+using System.IO;
+using System.Text.Json.Serialization;
+using ezZip.Enums;
+using SevenZipCore.Common.Enums;
+
+namespace ezZip.Model;
+
+[JsonPolymorphic(TypeDiscriminatorPropertyName = "$type")]
+[JsonDerivedType(typeof(JobCompressModel), nameof(JobCompressModel))]
+[JsonDerivedType(typeof(JobDecompressModel), nameof(JobDecompressModel))]
+[JsonDerivedType(typeof(JobScanVirusModel), nameof(JobScanVirusModel))]
+[JsonDerivedType(typeof(JobTestModel), nameof(JobTestModel))]
+[JsonDerivedType(typeof(JobAddFileModel), nameof(JobAddFileModel))]
+[JsonDerivedType(typeof(JobDeleteFileModel), nameof(JobDeleteFileModel))]
+public class BaseJobModel
+{
+	public string ArchivePath { get; set; }
+
+	public string ArchiveName { get; set; }
+
+	/// <summary>
+	/// Never written to storage, so jobs loaded from history have a null password.
+	/// </summary>
+	[JsonIgnore]
+	public string Password { get; set; }
+
+	public bool DetectVirus { get; set; }
+
+	public List<ResultModel> Results { get; set; } = new List<ResultModel>();
+
+
+	public BaseJobModel()
+	{
+	}
+
+	public BaseJobModel(string archivePath, string password)
+	{
+		ArchivePath = archivePath;
+		ArchiveName = Path.GetFileName(archivePath);
+		Password = password;
+	}
+
+	public void ClearResult()
+	{
+		// Results can be null after deserialization, hence the null-conditional call.
+		Results?.Clear();
+	}
+
+	public void AddResult(ProgressTypeEnum progressType, bool isMulti, ProgressErrorTypeEnum? progressErrorType, SevenZipResultEnum? sevenZipErrorType)
+	{
+		Results.Add(new ResultModel(progressType, ArchivePath, isMulti, progressErrorType, sevenZipErrorType));
+	}
+
+	/// <summary>
+	/// Collapses all results of one progress type into the smallest set that still describes the
+	/// outcome.
+	/// </summary>
+	public void AggregateSameProgressResult(ProgressTypeEnum progressType)
+	{
+		List<ResultModel> list = Results.Where((ResultModel i) => i.ProgressType == progressType).ToList();
+		if (list.Count == 0)
+		{
+			return;
+		}
+		// Removed first so the merged results go to the end of the list.
+		foreach (ResultModel item in list)
+		{
+			Results.Remove(item);
+		}
+		List<ResultModel> list2 = list.Where((ResultModel i) => i.IsError).ToList();
+		if (list2.Count > 0)
+		{
+			// Aborts are dropped when any other error exists. With errors [Abort, CRC, CRC], this
+			// keeps one CRC result per distinct message.
+			Results.AddRange((list2.Any((ResultModel i) => i.SevenZipErrorType.GetValueOrDefault() != SevenZipResultEnum.Abort) ? list2.Where((ResultModel i) => i.SevenZipErrorType.GetValueOrDefault() != SevenZipResultEnum.Abort) : list2).DistinctBy((ResultModel i) => i.Message));
+		}
+		else
+		{
+			// With no errors, only the first success result is kept.
+			Results.Add(list.First((ResultModel i) => !i.IsError));
+		}
+	}
+}
