@@ -37,4 +37,12 @@ public enum TriggerSourceEnum
     /// 실행 이력
     /// </summary>
     history = 7,
+    /// <summary>
+    /// 파일 탐색기 (더블 클릭)
+    /// </summary>
+    FileExplorer,
+    /// <summary>
+    /// 외부 실행 (우클릭 메뉴, 공유)
+    /// </summary>
+    OutExe,
 }
