@@ -310,6 +310,7 @@ public sealed class ArchiveExecutor
                 FilePath_local = archiveName + "\\" + path,
                 Name = path[(path.LastIndexOf('\\') + 1)..],
                 Size = long.TryParse(values.GetValueOrDefault("Size"), out var size) ? size : 0,
+                IsEncrypted = values.GetValueOrDefault("Encrypted") == "+",
                 Modified = DateTime.TryParse(values.GetValueOrDefault("Modified"), CultureInfo.InvariantCulture, out var modified) ? modified : null,
             });
         }

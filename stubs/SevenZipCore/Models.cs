@@ -27,6 +27,11 @@ namespace SevenZipCore.Dll.Models
         public long Size { get; init; }
 
         public DateTime? Modified { get; init; }
+
+        /// <summary>
+        /// The entry's content needs the password.
+        /// </summary>
+        public bool IsEncrypted { get; init; }
     }
 }
 

@@ -46,7 +46,7 @@ public class BaseJobModel
 		Results?.Clear();
 	}
 
-	public void AddResult(ProgressTypeEnum progressType, bool isMulti, ProgressErrorTypeEnum? progressErrorType, SevenZipResultEnum? sevenZipErrorType)
+	public void AddResult(ProgressTypeEnum progressType, bool isMulti = false, ProgressErrorTypeEnum? progressErrorType = null, SevenZipResultEnum? sevenZipErrorType = null)
 	{
 		Results.Add(new ResultModel(progressType, ArchivePath, isMulti, progressErrorType, sevenZipErrorType));
 	}

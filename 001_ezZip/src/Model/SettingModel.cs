@@ -24,7 +24,7 @@ namespace ezZip.Model
 		[CoreSettingGroup(GroupNameResourceKey = "Setting_Program")]
 		[CoreSetting(
 			SettingNameResourceKey = "Setting_Language",
-			EditorType = CoreSettingEditorTypeEnum.Combo)]
+			EditorType = CoreSettingEditorTypeEnum.ComboBox)]
 		private LanguageEnum language;
 
 		/// <summary>

@@ -79,6 +79,14 @@ public interface FolderItem2 : FolderItem
     object ExtendedProperty([In] [MarshalAs(UnmanagedType.BStr)] string bstrPropName);
 }
 
+[ComImport]
+[Guid("177160CA-BB5A-411C-841D-BD38FACDEAA0")]
+[InterfaceType(ComInterfaceType.InterfaceIsDual)]
+[TypeIdentifier]
+public interface IShellDispatch3
+{
+}
+
 /// <summary>
 /// Only NameSpace is declared; the gap reserves the slots before it in this interface.
 /// </summary>

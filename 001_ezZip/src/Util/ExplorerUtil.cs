@@ -123,6 +123,8 @@ public static class ExplorerUtil
 
     private static bool CheckIsRunningAsAdministrator()
     {
+        if (!OperatingSystem.IsWindows()) return Environment.IsPrivilegedProcess;
+
         using var identity = WindowsIdentity.GetCurrent();
 
         var principal = new WindowsPrincipal(identity);

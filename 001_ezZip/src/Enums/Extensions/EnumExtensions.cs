@@ -1,0 +1,38 @@
+using System.Globalization;
+
+namespace ezZip.Enums.Extensions;
+
+public static class EnumExtensions
+{
+	public static int ToDays(this AutoDeletePeriodEnum period) => int.Parse(period.ToString()[4..]);
+
+	/// <summary>
+	/// The order of a job's steps: a scan comes before the extraction, a test after the compression.
+	/// </summary>
+	public static int ToOrderbySeq(this ProgressTypeEnum progressType) => progressType switch
+	{
+		ProgressTypeEnum.ScanVirus => 0,
+		ProgressTypeEnum.Archive_Load => 1,
+		ProgressTypeEnum.Compress => 2,
+		ProgressTypeEnum.Decompress => 3,
+		ProgressTypeEnum.Archive_Add => 4,
+		ProgressTypeEnum.Archive_Delete => 5,
+		_ => 6,
+	};
+
+	private static readonly string[] LocaleCodes = ["ko-KR", "ja-JP", "en-US", "zh-TW"];
+
+	/// <summary>
+	/// System takes Windows' language when it is one of the program's four, else English.
+	/// </summary>
+	public static string ToLocaleCode(this LanguageEnum language) => language switch
+	{
+		LanguageEnum.Korea => "ko-KR",
+		LanguageEnum.Japan => "ja-JP",
+		LanguageEnum.UnitedStates => "en-US",
+		LanguageEnum.Taiwan => "zh-TW",
+		_ => LocaleCodes.FirstOrDefault(i => i == CultureInfo.InstalledUICulture.Name)
+			?? LocaleCodes.FirstOrDefault(i => i[..2] == CultureInfo.InstalledUICulture.TwoLetterISOLanguageName && i[..2] != "zh")
+			?? "en-US",
+	};
+}

@@ -1,0 +1,70 @@
+using ezZip.Enums;
+using ezZip.View;
+using ezZip.ViewModel;
+using Fenravik.Core.Wpf.Services;
+using SevenZipCore.Common.Enums;
+using SevenZipCore.Exe;
+
+namespace ezZip.Service
+{
+    /// <summary>
+    /// Finds the password an archive needs: none, a saved one, or one the user types.
+    /// </summary>
+    public sealed class PasswordManager
+    {
+        public static PasswordManager Instance { get; } = new();
+
+        private PasswordManager()
+        {
+        }
+
+        /// <summary>
+        /// An archive that needs no password gives an empty one. False when the user cancels, or
+        /// when no password fits and no window may ask.
+        /// </summary>
+        public bool TryGetArchivePassword(string archivePath, out string? password, bool showWindow)
+        {
+            password = string.Empty;
+            if (IsPasswordRight(archivePath, password))
+            {
+                return true;
+            }
+
+            password = SettingHelper.GetPasswords().Select(i => i.Password).FirstOrDefault(i => IsPasswordRight(archivePath, i));
+            if (password != null)
+            {
+                return true;
+            }
+
+            if (!showWindow)
+            {
+                return false;
+            }
+
+            var viewModel = new EnterPasswordViewModel(EnterPasswordModeEnum.Archive, Path.GetFileName(archivePath), i => IsPasswordRight(archivePath, i));
+            if (!CoreViewManager.Instance.ShowDialog<EnterPasswordWindow>(viewModel))
+            {
+                return false;
+            }
+
+            password = viewModel.Password;
+            return true;
+        }
+
+        /// <summary>
+        /// A listing tells whether the names need the password; when they do not, a test tells
+        /// whether the content does. Other errors are left to the job that follows.
+        /// </summary>
+        public bool IsPasswordRight(string archivePath, string password)
+        {
+            var executor = new ArchiveExecutor();
+            var (result, entries) = Task.Run(() => executor.ListAsync(archivePath, password)).GetAwaiter().GetResult();
+            if (result != SevenZipResultEnum.Success || !entries.Any(i => i.IsEncrypted))
+            {
+                return result != SevenZipResultEnum.WrongPassword;
+            }
+
+            return Task.Run(() => executor.TestAsync(archivePath, password)).GetAwaiter().GetResult() != SevenZipResultEnum.WrongPassword;
+        }
+    }
+}
