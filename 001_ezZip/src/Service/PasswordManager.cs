@@ -36,11 +36,15 @@ namespace ezZip.Service
                 return true;
             }
 
-            if (!showWindow)
-            {
-                return false;
-            }
+            return showWindow && AskPassword(archivePath, out password);
+        }
 
+        /// <summary>
+        /// Kept apart so that the lookups above run where no window can open.
+        /// </summary>
+        private bool AskPassword(string archivePath, out string? password)
+        {
+            password = null;
             var viewModel = new EnterPasswordViewModel(EnterPasswordModeEnum.Archive, Path.GetFileName(archivePath), i => IsPasswordRight(archivePath, i));
             if (!CoreViewManager.Instance.ShowDialog<EnterPasswordWindow>(viewModel))
             {

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace ezZip.Enums.Extensions;
 
@@ -35,4 +36,27 @@ public static class EnumExtensions
 			?? LocaleCodes.FirstOrDefault(i => i[..2] == CultureInfo.InstalledUICulture.TwoLetterISOLanguageName && i[..2] != "zh")
 			?? "en-US",
 	};
+
+	/// <summary>
+	/// The volume size in bytes, or null for no volumes. A preset's size is in its name, counted in
+	/// decimal units so a volume stays under the limit it is named for ("Size4_7GB_DVD" is 4.7 GB); a
+	/// custom size counts its unit in binary ones.
+	/// </summary>
+	public static long? ToVolumeBytes(this SplitSizeEnum splitSize, string? customSplitSize, UnitEnum? customSplitUnit)
+	{
+		if (splitSize == SplitSizeEnum.None)
+		{
+			return null;
+		}
+		if (splitSize == SplitSizeEnum.Custom)
+		{
+			return double.TryParse(customSplitSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var size) && size > 0
+				? (long)(size * Math.Pow(1024, (int)(customSplitUnit ?? UnitEnum.MB)))
+				: null;
+		}
+
+		var match = Regex.Match(splitSize.ToString(), @"(\d+(?:_\d+)?)(MB|GB)");
+		var number = double.Parse(match.Groups[1].Value.Replace('_', '.'), CultureInfo.InvariantCulture);
+		return (long)(number * (match.Groups[2].Value == "GB" ? 1_000_000_000 : 1_000_000));
+	}
 }

@@ -1,0 +1,9 @@
+namespace ezZip.View;
+
+public partial class ProgressCompressWindow : ProgressWindow
+{
+    public ProgressCompressWindow()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ezZip.View;
+
+public partial class ProgressDecompressWindow : ProgressWindow
+{
+    public ProgressDecompressWindow()
+    {
+        InitializeComponent();
+    }
+}

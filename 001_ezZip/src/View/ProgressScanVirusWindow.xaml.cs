@@ -1,0 +1,9 @@
+namespace ezZip.View;
+
+public partial class ProgressScanVirusWindow : ProgressWindow
+{
+    public ProgressScanVirusWindow()
+    {
+        InitializeComponent();
+    }
+}

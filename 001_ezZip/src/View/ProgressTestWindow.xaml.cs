@@ -1,0 +1,9 @@
+namespace ezZip.View;
+
+public partial class ProgressTestWindow : ProgressWindow
+{
+    public ProgressTestWindow()
+    {
+        InitializeComponent();
+    }
+}
