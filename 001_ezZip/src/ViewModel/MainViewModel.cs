@@ -112,6 +112,19 @@ public sealed partial class MainViewModel : CoreDialogViewModel
         SelectedFolder = null;
     }
 
+    /// <summary>
+    /// Picks an archive with the program's own file dialog and opens it.
+    /// </summary>
+    [RelayCommand]
+    private async Task OpenAsync()
+    {
+        var viewModel = FileExplorerViewModel.GetInstance_OpenFiles(ArchivePath == null ? null : Path.GetDirectoryName(ArchivePath), ArchiveUtil.GetFilter(), Properties.Resources.Main_Open_Title, false);
+        if (CoreViewManager.Instance.ShowDialog<View.FileExplorerWindow>(viewModel))
+        {
+            await OpenArchiveAsync(viewModel.SeletedFiles[0], TriggerSourceEnum.main);
+        }
+    }
+
     [RelayCommand]
     private void EntryDoubleClick(CoreRelayCmdEventArgs<System.Windows.RoutedEventArgs> e)
     {
