@@ -145,15 +145,11 @@ public class ModelRuleTests
         var dueVolume = Archive(folder, "due.7z.002");
         await AutoDeleteTaskHelper.SaveAutoDeleteTaskAsync([task, new AutoDeleteTaskModel(due, DateTime.Now.AddDays(-1))]);
 
-        AutoDeleteTaskHelper.RunAutoDeleteTask();
+        await AutoDeleteTaskHelper.RunAutoDeleteTask();
 
         Assert.False(File.Exists(due));
         Assert.False(File.Exists(dueVolume));
         Assert.True(File.Exists(done));
-        for (var i = 0; i < 50 && AutoDeleteTaskHelper.GetAutoDeleteTasks().Count() != 1; i++)
-        {
-            await Task.Delay(100);
-        }
         Assert.Equal(done, Assert.Single(AutoDeleteTaskHelper.GetAutoDeleteTasks()).ArchivePath);
     }
 }

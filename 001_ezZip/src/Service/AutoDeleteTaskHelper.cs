@@ -105,9 +105,10 @@ namespace ezZip.Service
 
         #region RunAutoDeleteTask
         /// <summary>
-        /// This is async void, so callers cannot await it, and exceptions are not returned to them.
+        /// Returns a task, so the start at sign-in can wait for the list to be written before the
+        /// process ends.
         /// </summary>
-        public static async void RunAutoDeleteTask()
+        public static async Task RunAutoDeleteTask()
         {
             //자동 삭제 사용하지 않음
             if (!SettingHelper.GetSetting().AutoDelete)
