@@ -58,8 +58,24 @@ public sealed class BehaviorCollection : FreezableCollection<Behavior>
         ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
     }
 
+    /// <summary>
+    /// An element not yet loaded gets its behaviors when it loads, once its own bindings have
+    /// values.
+    /// </summary>
     internal void Attach(DependencyObject owner)
     {
+        if (owner is FrameworkElement { IsLoaded: false } element)
+        {
+            RoutedEventHandler? loaded = null;
+            loaded = (_, _) =>
+            {
+                element.Loaded -= loaded;
+                Attach(owner);
+            };
+            element.Loaded += loaded;
+            return;
+        }
+
         _owner = owner;
         foreach (var behavior in this)
         {

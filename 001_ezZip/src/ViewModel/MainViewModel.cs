@@ -126,6 +126,12 @@ public sealed partial class MainViewModel : CoreDialogViewModel
     }
 
     [RelayCommand]
+    private void OpenSetting()
+    {
+        CoreViewManager.Instance.ShowDialog<Fenravik.Core.Foundation.Views.CoreSettingWindow>(new SettingViewModel());
+    }
+
+    [RelayCommand]
     private void EntryDoubleClick(CoreRelayCmdEventArgs<System.Windows.RoutedEventArgs> e)
     {
         if (SelectedEntries.FirstOrDefault() is EntryFolderModel folder)

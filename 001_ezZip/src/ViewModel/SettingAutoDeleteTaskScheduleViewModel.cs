@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ezZip.Model;
+using ezZip.Service;
 using Fenravik.Core.Wpf.CustomEventArgs;
 using Fenravik.Core.Wpf.ViewModels;
 using System.Collections.ObjectModel;
@@ -30,6 +31,17 @@ public sealed partial class SettingAutoDeleteTaskScheduleViewModel : CoreDialogV
     public SettingAutoDeleteTaskScheduleViewModel(ObservableCollection<AutoDeleteTaskModel> autoDeleteTasks) : this() {
         AutoDeleteTasks = autoDeleteTasks;
     }
+
+    #region Method
+    /// <summary>
+    /// Confirming writes the remaining tasks to the task file, so removed archives are no longer
+    /// deleted.
+    /// </summary>
+    protected override void Ok() {
+        AutoDeleteTaskHelper.SaveAutoDeleteTaskAsync(AutoDeleteTasks).Wait();
+        base.Ok();
+    }
+    #endregion
 
     #region Commands
     [RelayCommand]

@@ -138,6 +138,11 @@ namespace ezZip.ViewModel
             return ((SettingModel)Setting).Language.ToLocaleCode() != Fenravik.Core.Wpf.Services.CoreLanguageManager.Instance.LanguageCode;
         }
 
+        protected override string GetLanguageCode()
+        {
+            return ((SettingModel)Setting).Language.ToLocaleCode();
+        }
+
         /// <summary>
         /// 앱의 설정값이 변경되었는지 확인 (항목 추가/삭제/수정/순서 모두 포함)
         /// </summary>
