@@ -1,3 +1,4 @@
+using ezZip.Enums;
 using ezZip.Model;
 using ezZip.Util;
 using Fenravik.Core.Utils;
@@ -17,6 +18,14 @@ namespace ezZip.Service
             {
                 return JsonUtil.GetData<List<BaseHistoryModel>>(EachLocalPaths.HistoryPath);
             }
+        }
+
+        /// <summary>
+        /// The records of one kind, or of every kind for All, newest first.
+        /// </summary>
+        public static List<BaseHistoryModel> GetHistories(HistoryTypeEnum filter)
+        {
+            return GetHistories().Where(i => filter == HistoryTypeEnum.All || i.HistoryType == filter).OrderByDescending(i => i.EventTime).ToList();
         }
 
         public static void SaveHistory(BaseHistoryModel history)
