@@ -67,7 +67,14 @@ public sealed class CoreViewManager
         {
             if (e.PropertyName == nameof(CoreDialogViewModel.DialogResult) && viewModel.DialogResult != null)
             {
-                window.Dispatcher.InvokeAsync(window.Close);
+                // A window that already closed itself, as a dialog's cancel button does, is left alone.
+                window.Dispatcher.InvokeAsync(() =>
+                {
+                    if (_windows.ContainsKey(viewModel.Id))
+                    {
+                        window.Close();
+                    }
+                });
             }
         };
         viewModel.PropertyChanged += handler;
