@@ -132,6 +132,7 @@ public class ModelRuleTests
             s.AutoDeleteExceptKeywords.Add("keep");
             s.AutoDeleteExceptFolders.Add(new AutoDeleteExFolderModel(kept));
         });
+        await AutoDeleteTaskHelper.SaveAutoDeleteTaskAsync([]);
         var failedJob = new JobDecompressModel(failed, folder);
         failedJob.AddResult(ProgressTypeEnum.Decompress, false, ProgressErrorTypeEnum.Wrong_Password);
 
