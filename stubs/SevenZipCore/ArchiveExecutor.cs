@@ -15,7 +15,7 @@ namespace SevenZipCore.Exe;
 /// </summary>
 public sealed class ArchiveExecutor
 {
-    public static string ExecutablePath { get; set; } = OperatingSystem.IsWindows() ? "7z.exe" : "7z";
+    private static readonly string ExecutablePath = OperatingSystem.IsWindows() ? "7z.exe" : "7z";
 
     public event EventHandler<SevenZipProcessEventArgs>? ProgressChanged;
 

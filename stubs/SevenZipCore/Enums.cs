@@ -62,7 +62,7 @@ public static class SevenZipCompressFormatEnumExtensions
     /// <summary>
     /// The name of the format for the 7z -t switch.
     /// </summary>
-    public static string ToTypeSwitch(this SevenZipCompressFormatEnum format) => format switch
+    internal static string ToTypeSwitch(this SevenZipCompressFormatEnum format) => format switch
     {
         SevenZipCompressFormatEnum.SevenZip => "7z",
         SevenZipCompressFormatEnum.Gzip => "gzip",

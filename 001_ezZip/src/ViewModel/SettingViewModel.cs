@@ -335,7 +335,9 @@ namespace ezZip.ViewModel
                     info.Refresh();
                 }
             });
-            // AllDefaultProgramEnable is computed, so bindings must be told to read it again.
+            // FileAssociations and AllDefaultProgramEnable are computed on each read, so bindings must
+            // be told to read them again; the models refreshed above are not the ones shown.
+            OnPropertyChanged(nameof(FileAssociations));
             OnPropertyChanged(nameof(AllDefaultProgramEnable));
         }
 
