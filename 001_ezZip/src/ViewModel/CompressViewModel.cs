@@ -46,13 +46,13 @@ public sealed partial class CompressViewModel : CoreDialogViewModel
     [ObservableProperty]
     private bool testAfterCompression;
 
-    public IReadOnlyList<CoreComboBoxItemModel> Formats => Options<SevenZipCompressFormatEnum>();
+    public IReadOnlyList<CoreComboBoxItemModel> Formats => CoreLanguageManager.Instance.GetEnumItems(typeof(SevenZipCompressFormatEnum));
 
-    public IReadOnlyList<CoreComboBoxItemModel> Levels => Options<SevenZipCompressLevelEnum>();
+    public IReadOnlyList<CoreComboBoxItemModel> Levels => CoreLanguageManager.Instance.GetEnumItems(typeof(SevenZipCompressLevelEnum));
 
-    public IReadOnlyList<CoreComboBoxItemModel> SplitSizes => Options<SplitSizeEnum>();
+    public IReadOnlyList<CoreComboBoxItemModel> SplitSizes => CoreLanguageManager.Instance.GetEnumItems(typeof(SplitSizeEnum));
 
-    public IReadOnlyList<CoreComboBoxItemModel> Units => Options<UnitEnum>();
+    public IReadOnlyList<CoreComboBoxItemModel> Units => CoreLanguageManager.Instance.GetEnumItems(typeof(UnitEnum));
 
     public CompressViewModel(IEnumerable<string> filePaths, TriggerSourceEnum triggerSource)
     {
@@ -63,11 +63,6 @@ public sealed partial class CompressViewModel : CoreDialogViewModel
         compressLevel = setting.CompressLevel;
         testAfterCompression = setting.TestAfterCompress;
         archivePath = ArchiveUtil.GetArchivePath(true, compressFormat, FilePaths);
-    }
-
-    private static IReadOnlyList<CoreComboBoxItemModel> Options<T>() where T : struct, Enum
-    {
-        return Enum.GetValues<T>().Select(i => new CoreComboBoxItemModel(i, CoreLanguageManager.Instance.GetEnumLocalizedString(i))).ToList();
     }
 
     /// <summary>

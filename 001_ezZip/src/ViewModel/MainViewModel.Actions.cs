@@ -37,7 +37,7 @@ public sealed partial class MainViewModel
     /// Shown while a supported format is not yet opened by the program, until closed.
     /// </summary>
     [ObservableProperty]
-    private bool showFileAssocBanner = Enum.GetValues<SevenZipCompressFormatEnum>().Any(i => new FileAssociationModel(i, true).Enable);
+    private bool showFileAssocBanner = AnyFormatNotTheProgramsYet();
 
     public MainViewModel()
     {
@@ -202,7 +202,12 @@ public sealed partial class MainViewModel
     private void OpenDefaultProgramSetting()
     {
         CoreViewManager.Instance.ShowDialog<CoreSettingWindow>(new SettingViewModel("SettingMenu_DefaultProgram"));
-        ShowFileAssocBanner = Enum.GetValues<SevenZipCompressFormatEnum>().Any(i => new FileAssociationModel(i, true).Enable);
+        ShowFileAssocBanner = AnyFormatNotTheProgramsYet();
+    }
+
+    private static bool AnyFormatNotTheProgramsYet()
+    {
+        return Enum.GetValues<SevenZipCompressFormatEnum>().Any(i => new FileAssociationModel(i, true).Enable);
     }
 
     [RelayCommand]

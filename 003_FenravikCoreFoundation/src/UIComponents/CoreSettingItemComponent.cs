@@ -39,9 +39,7 @@ public sealed partial class CoreSettingItemComponent : ObservableObject
     /// <summary>
     /// The choices of an enum setting, each with its localized text.
     /// </summary>
-    public IReadOnlyList<CoreComboBoxItemModel> Options => Value is Enum value
-        ? Enum.GetValues(value.GetType()).Cast<Enum>().Select(i => new CoreComboBoxItemModel(i, CoreLanguageManager.Instance.GetEnumLocalizedString(i))).ToList()
-        : [];
+    public IReadOnlyList<CoreComboBoxItemModel> Options => Value is Enum value ? CoreLanguageManager.Instance.GetEnumItems(value.GetType()) : [];
 
     public CoreSettingItemComponent(INotifyPropertyChanged setting, PropertyInfo property, IEnumerable<Attribute> attributes)
     {

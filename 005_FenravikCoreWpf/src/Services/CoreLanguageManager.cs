@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Windows;
+using Fenravik.Core.Wpf.Models;
 
 namespace Fenravik.Core.Wpf.Services;
 
@@ -72,5 +73,13 @@ public sealed class CoreLanguageManager
     public string GetEnumLocalizedString(Enum value)
     {
         return GetLocalizedString($"{value.GetType().Name}_{value}");
+    }
+
+    /// <summary>
+    /// Every value of the enum with its localized text, for a combo box.
+    /// </summary>
+    public IReadOnlyList<CoreComboBoxItemModel> GetEnumItems(Type enumType)
+    {
+        return Enum.GetValues(enumType).Cast<Enum>().Select(i => new CoreComboBoxItemModel(i, GetEnumLocalizedString(i))).ToList();
     }
 }

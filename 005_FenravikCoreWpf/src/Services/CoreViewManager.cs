@@ -55,7 +55,10 @@ public sealed class CoreViewManager
 
     public void Close(Guid id)
     {
-        GetWindow(id)?.Dispatcher.Invoke(() => GetWindow(id)?.Close());
+        if (GetWindow(id) is { } window)
+        {
+            window.Dispatcher.Invoke(window.Close);
+        }
     }
 
     private TWindow Create<TWindow>(CoreDialogViewModel viewModel) where TWindow : Window, new()
