@@ -38,6 +38,22 @@ public class ProgressTests
     }
 
     [Fact]
+    public async Task The_password_that_proved_right_at_the_prompt_extracts_the_archive_without_asking_again()
+    {
+        var (folder, inputs) = SevenZipTests.MakeInputs();
+        var archive = await MakeArchive(folder, "secret.7z", inputs, "secret");
+        Assert.False(PasswordManager.Instance.TryGetArchivePassword(archive, out _, false));
+        Assert.False(PasswordManager.Instance.IsPasswordRight(archive, "wrong"));
+        Assert.True(PasswordManager.Instance.IsPasswordRight(archive, "secret"));
+        var viewModel = new ProgressDecompressViewModel([new JobDecompressModel(archive, Path.Combine(folder, "out"))], false, false, false, false, TriggerSourceEnum.OutExe);
+
+        await viewModel.RunAsync();
+
+        Assert.Equal(ProgressStepEnum.Success, viewModel.Step);
+        Assert.Equal(File.ReadAllBytes(inputs[1]), File.ReadAllBytes(Path.Combine(folder, "out", "b.bin")));
+    }
+
+    [Fact]
     public async Task Compress_with_a_password_into_volumes_then_test_them()
     {
         var (folder, inputs) = SevenZipTests.MakeInputs();

@@ -42,7 +42,7 @@ namespace ezZip.Service
                 List<JobDecompressModel> jobs = new() { new(archivePath, outputPath, password) };
                 
                 //권한 필요하다면 재실행
-                if (ExplorerUtil.IsRunningAsAdmin == false && ExplorerUtil.IsFileNeedAdmin(archivePath))
+                if (ExplorerUtil.IsRunningAsAdmin == false && ExplorerUtil.IsFileNeedAdmin(outputPath))
                 {
                     // The elevated process receives the same jobs, including the password that was
                     // just resolved, so it does not prompt again.

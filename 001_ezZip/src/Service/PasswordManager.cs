@@ -14,6 +14,11 @@ namespace ezZip.Service
     {
         public static PasswordManager Instance { get; } = new();
 
+        /// <summary>
+        /// The password that proved right for each archive, kept in memory for this process only.
+        /// </summary>
+        private readonly Dictionary<string, string> _rightPasswords = new(StringComparer.OrdinalIgnoreCase);
+
         private PasswordManager()
         {
         }
@@ -26,6 +31,11 @@ namespace ezZip.Service
         {
             password = string.Empty;
             if (IsPasswordRight(archivePath, password))
+            {
+                return true;
+            }
+
+            if (_rightPasswords.TryGetValue(Path.GetFullPath(archivePath), out password) && IsPasswordRight(archivePath, password))
             {
                 return true;
             }
@@ -57,7 +67,8 @@ namespace ezZip.Service
 
         /// <summary>
         /// A listing tells whether the names need the password; when they do not, a test tells
-        /// whether the content does. Other errors are left to the job that follows.
+        /// whether the content does. Other errors are left to the job that follows. A password
+        /// that opens encrypted entries is kept for the archive's later lookups.
         /// </summary>
         public bool IsPasswordRight(string archivePath, string password)
         {
@@ -68,7 +79,13 @@ namespace ezZip.Service
                 return result != SevenZipResultEnum.WrongPassword;
             }
 
-            return Task.Run(() => executor.TestAsync(archivePath, password)).GetAwaiter().GetResult() != SevenZipResultEnum.WrongPassword;
+            if (Task.Run(() => executor.TestAsync(archivePath, password)).GetAwaiter().GetResult() == SevenZipResultEnum.WrongPassword)
+            {
+                return false;
+            }
+
+            _rightPasswords[Path.GetFullPath(archivePath)] = password;
+            return true;
         }
     }
 }
