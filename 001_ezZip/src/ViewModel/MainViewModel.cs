@@ -129,6 +129,7 @@ public sealed partial class MainViewModel : CoreDialogViewModel
     private void OpenSetting()
     {
         CoreViewManager.Instance.ShowDialog<Fenravik.Core.Foundation.Views.CoreSettingWindow>(new SettingViewModel());
+        ShowFileAssocBanner = AnyFormatNotTheProgramsYet();
     }
 
     [RelayCommand]
