@@ -17,7 +17,7 @@ public class CoreTests
     {
         Assert.Equal("ezZip", EnvConfig.ProgramName);
         Assert.Equal("ezZip", Path.GetFileName(LocalPaths.AppDataFolderPath));
-        Assert.Throws<KeyNotFoundException>(() => ProjectUtil.GetProjectVar("Missing"));
+        Assert.Throws<ArgumentException>(() => ProjectUtil.GetProjectVar("Missing"));
     }
 
     [Fact]

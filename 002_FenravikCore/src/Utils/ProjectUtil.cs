@@ -22,6 +22,6 @@ namespace Fenravik.Core.Utils
         /// <returns>Variable Value</returns>
         /// <exception cref="ArgumentException"></exception>
         public static string GetProjectVar(string key)
-            => _projectVarDic[key] ?? throw new ArgumentException("Invalid key");
+            => _projectVarDic.GetValueOrDefault(key) ?? throw new ArgumentException("Invalid key");
     }
 }
