@@ -86,8 +86,8 @@ public sealed class CoreSettingRowSlider : CoreBaseSettingRow
             return;
         }
 
-        // Text is checked as it would read after the keystroke, so a character is refused when the
-        // resulting number falls outside the slider range.
+        // Text is checked as it would read after the keystroke, so a character is refused when no
+        // number in the slider range can start with the result.
         e.Handled = !IsValidInput(textBox, e.Text);
     }
 
@@ -105,8 +105,8 @@ public sealed class CoreSettingRowSlider : CoreBaseSettingRow
             return;
         }
         
-        // Pasted text goes through the same range check as typed text; paste is cancelled when
-        // there is no text format or the result is out of range.
+        // Pasted text goes through the same check as typed text; paste is cancelled when there is
+        // no text format or no number in range can start with the result.
         string pastedText = (string)e.DataObject.GetData(DataFormats.Text);
 
         if (!IsValidInput(textBox, pastedText))
@@ -144,9 +144,14 @@ public sealed class CoreSettingRowSlider : CoreBaseSettingRow
             return;
         }
 
-        // Clamping keeps the stored value within the slider limits even if the typed text slipped
-        // past the input checks.
-        item.Value = Math.Clamp(value, _slider.Minimum, _slider.Maximum);
+        // A number outside the slider limits, such as a first digit below the minimum, is still
+        // being typed and leaves the value untouched.
+        if (value < _slider.Minimum || value > _slider.Maximum)
+        {
+            return;
+        }
+
+        item.Value = value;
     }
 
     private void TextBox_LostFocus(object sender, RoutedEventArgs e)
@@ -156,9 +161,9 @@ public sealed class CoreSettingRowSlider : CoreBaseSettingRow
             return;
         }
 
-        // Only an empty box is refreshed on leaving; pulling the bound value back in restores the
-        // last valid number.
-        if (!string.IsNullOrWhiteSpace(textBox.Text))
+        // Only a box without a number within the limits is refreshed on leaving; pulling the bound
+        // value back in restores the last valid number.
+        if (double.TryParse(textBox.Text, out double value) && value >= _slider!.Minimum && value <= _slider.Maximum)
         {
             return;
         }
@@ -185,9 +190,16 @@ public sealed class CoreSettingRowSlider : CoreBaseSettingRow
         double min = _slider!.Minimum;
         double max = _slider.Maximum;
 
+        // A number is checked only against the limit that more digits move it away from, so a
+        // first digit below the minimum, or a lone minus sign when negatives are allowed, can
+        // still grow into the range.
+        if (proposedText == "-")
+        {
+            return min < 0;
+        }
+
         return double.TryParse(proposedText, out double value)
-               && value >= min
-               && value <= max;
+               && (value >= 0 ? value <= max : value >= min);
     }
 
     /// <summary>

@@ -130,7 +130,9 @@ public static class CoreUpdateHelper
                 UseShellExecute = true
             })?.WaitForExit();
 
-            Application.Current.Shutdown();
+            // After ConfigureAwait(false) this runs on a pool thread, so the shutdown goes through
+            // the application's dispatcher.
+            Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
         }
         catch (System.ComponentModel.Win32Exception ex) when (ex.NativeErrorCode == 1223)
         {
