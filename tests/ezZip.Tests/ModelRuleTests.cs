@@ -4,6 +4,7 @@ using ezZip.Model;
 using ezZip.Properties;
 using ezZip.Service;
 using ezZip.Util;
+using Fenravik.Core.Services;
 using Fenravik.Core.Utils;
 using SevenZipCore.Common.Enums;
 
@@ -40,6 +41,15 @@ public class ModelRuleTests
         Assert.False(File.Exists(Path.Combine(folder, "report_2.7z.001")));
         Assert.False(File.Exists(Path.Combine(folder, "report_2.7z.002")));
         Assert.True(File.Exists(Path.Combine(folder, "report.7z")));
+
+        Assert.Equal("REPORT", ArchiveUtil.GetFileNameWithoutExtensions("REPORT.ZIP"));
+        Assert.True(ArchiveUtil.IsArchive_Extension("REPORT.7Z"));
+
+        File.WriteAllText(Path.Combine(folder, "report_old.123"), "other");
+        File.WriteAllText(Path.Combine(folder, "reports.z01"), "other");
+        Assert.True(ArchiveUtil.RemoveArchive(Path.Combine(folder, "report.7z")));
+        Assert.Equal(["report.txt", "report_3.7z.001.tmp", "report_old.123", "reports.z01"],
+            Directory.GetFiles(folder).Select(Path.GetFileName).Order(StringComparer.Ordinal));
     }
 
     [Fact]
@@ -152,5 +162,45 @@ public class ModelRuleTests
         Assert.False(File.Exists(dueVolume));
         Assert.True(File.Exists(done));
         Assert.Equal(done, Assert.Single(AutoDeleteTaskHelper.GetAutoDeleteTasks()).ArchivePath);
+    }
+
+    /// <summary>
+    /// Holds the task list's mutex on a thread of its own, longer than a read waits and shorter
+    /// than a save waits.
+    /// </summary>
+    private static Thread HoldTaskList()
+    {
+        using var held = new ManualResetEventSlim();
+        var thread = new Thread(() =>
+        {
+            using var mutex = new MutexHelper(EachMutexNames.AutoDelete);
+            mutex.WaitOne(TimeSpan.FromSeconds(5));
+            held.Set();
+            Thread.Sleep(1500);
+        });
+        thread.Start();
+        held.Wait();
+        return thread;
+    }
+
+    [Fact]
+    public async Task A_task_list_that_is_busy_when_read_is_not_written_over()
+    {
+        var folder = TestEnvironment.NewFolder();
+        var scheduled = new AutoDeleteTaskModel(Path.Combine(folder, "scheduled.7z"), DateTime.Now.AddDays(3));
+        SaveSetting(s => s.AutoDelete = true);
+        await AutoDeleteTaskHelper.SaveAutoDeleteTaskAsync([scheduled]);
+        var done = Path.Combine(folder, "done.7z");
+        File.WriteAllText(done, "x");
+
+        var holder = HoldTaskList();
+        await AutoDeleteTaskHelper.AddAutoDeleteTaskAsync([new JobDecompressModel(done, folder)]);
+        holder.Join();
+        Assert.Equal(scheduled.ArchivePath, Assert.Single(AutoDeleteTaskHelper.GetAutoDeleteTasks()).ArchivePath);
+
+        holder = HoldTaskList();
+        await AutoDeleteTaskHelper.RunAutoDeleteTask();
+        holder.Join();
+        Assert.Equal(scheduled.ArchivePath, Assert.Single(AutoDeleteTaskHelper.GetAutoDeleteTasks()).ArchivePath);
     }
 }

@@ -1,7 +1,9 @@
 using System.Collections.ObjectModel;
+using System.Reflection;
 using ezZip.Model;
 using ezZip.Service;
 using ezZip.ViewModel;
+using Fenravik.Core.Foundation.UIComponents;
 using Fenravik.Core.Windows.Explorer;
 using SevenZipCore.Common.Enums;
 
@@ -42,5 +44,25 @@ public class SettingScreenTests
 
         Assert.True(viewModel.DialogResult);
         Assert.Equal("/x/kept.7z", Assert.Single(AutoDeleteTaskHelper.GetAutoDeleteTasks()).ArchivePath);
+    }
+
+    [Fact]
+    public void The_level_row_is_held_at_Store_only_for_a_format_without_levels()
+    {
+        // The row as the settings screen builds it from the field's attributes (the whole model
+        // names a WPF row type in another field's attribute).
+        var setting = new SettingModel { CompressLevel = SevenZipCompressLevelEnum.Ultra };
+        var field = typeof(SettingModel).GetField("compressLevel", BindingFlags.NonPublic | BindingFlags.Instance)!;
+        var level = new CoreSettingItemComponent(setting, typeof(SettingModel).GetProperty(nameof(SettingModel.CompressLevel))!, field.GetCustomAttributes());
+
+        setting.CompressFormat = SevenZipCompressFormatEnum.Zip;
+        Assert.True(level.IsEnabled);
+        setting.CompressFormat = SevenZipCompressFormatEnum.Bzip;
+        Assert.True(level.IsEnabled);
+        Assert.Equal(SevenZipCompressLevelEnum.Ultra, setting.CompressLevel);
+
+        setting.CompressFormat = SevenZipCompressFormatEnum.Tar;
+        Assert.False(level.IsEnabled);
+        Assert.Equal(SevenZipCompressLevelEnum.Store, setting.CompressLevel);
     }
 }

@@ -15,6 +15,8 @@ internal class ListViewItemAdorner : Adorner
     /// </summary>
     private readonly VisualBrush visualBrush;
 
+    private Window? window;
+
     public ListViewItemAdorner(UIElement adornedElement)
         : base(adornedElement)
     {
@@ -28,9 +30,12 @@ internal class ListViewItemAdorner : Adorner
         Loaded += (s, e) =>
         {
             // The handler is added on the whole window once the adorner loads, so the preview
-            // follows the mouse even outside the row.
-            Mouse.AddMouseMoveHandler(Window.GetWindow(this), OnMouseMove);
+            // follows the mouse even outside the row; it is removed when the adorner is taken out
+            // of the adorner layer.
+            window = Window.GetWindow(this);
+            Mouse.AddMouseMoveHandler(window, OnMouseMove);
         };
+        Unloaded += (s, e) => Mouse.RemoveMouseMoveHandler(window, OnMouseMove);
     }
 
     private void OnMouseMove(object sender, MouseEventArgs e)

@@ -23,12 +23,13 @@ internal sealed class MaskTextBoxBehavior : Behavior<TextBox>
     {
         base.OnAttached();
 
-        // Masking at attach time stores the current text. Text set after this and before the first
-        // focus is not recorded.
+        // Masking at attach time stores the current text. Text set after this while the box is
+        // unfocused, e.g. by a binding, is stored and masked as it arrives.
         MaskingText();
 
         AssociatedObject.GotFocus += OnGotFocus;
         AssociatedObject.LostFocus += OnLostFocus;
+        AssociatedObject.TextChanged += OnTextChanged;
     }
 
     protected override void OnDetaching()
@@ -37,18 +38,30 @@ internal sealed class MaskTextBoxBehavior : Behavior<TextBox>
 
         AssociatedObject.GotFocus -= OnGotFocus;
         AssociatedObject.LostFocus -= OnLostFocus;
+        AssociatedObject.TextChanged -= OnTextChanged;
     }
 
     private void MaskingText()
     {
         _actualText = AssociatedObject.Text;
-        // The mask keeps the length, so "abc" shows as three bullets.
-        AssociatedObject.Text = new string('•', _actualText.Length);
+        // The mask keeps the length, so "abc" shows as three bullets. SetCurrentValue keeps the
+        // box's binding, so later values still arrive.
+        _isMasking = true;
+        AssociatedObject.SetCurrentValue(TextBox.TextProperty, new string('•', _actualText.Length));
+        _isMasking = false;
     }
 
     private void UnmaskingText()
     {
-        AssociatedObject.Text = _actualText;
+        AssociatedObject.SetCurrentValue(TextBox.TextProperty, _actualText);
+    }
+
+    private void OnTextChanged(object s, TextChangedEventArgs e)
+    {
+        if (!_isMasking && !AssociatedObject.IsFocused)
+        {
+            MaskingText();
+        }
     }
 
     private void OnGotFocus(object s, RoutedEventArgs e)
@@ -65,4 +78,6 @@ internal sealed class MaskTextBoxBehavior : Behavior<TextBox>
     }
 
     private string _actualText = string.Empty;
+
+    private bool _isMasking;
 }

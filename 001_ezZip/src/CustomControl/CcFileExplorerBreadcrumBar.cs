@@ -51,7 +51,8 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
     public static readonly DependencyProperty SelectedFolderPathProperty = DependencyProperty.Register(
         nameof(SelectedFolderPath),
         typeof(string),
-        typeof(CcFileExplorerBreadcrumBar));
+        typeof(CcFileExplorerBreadcrumBar),
+        new FrameworkPropertyMetadata(string.Empty));
 
     /// <summary>
     /// Keeps SelectedFolderPath in step with SelectedFolder. A null folder leaves the path
@@ -194,7 +195,7 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
     /// Trims a trailing separator, so "C:\\Temp\\" is treated as "C:\\Temp". It then expands %VAR%
     /// references before looking up folders.
     /// </summary>
-    private void ShowSuggestion(string input)
+    private Task ShowSuggestion(string input)
     {
         input = Path.TrimEndingDirectorySeparator(input);
         input = Environment.ExpandEnvironmentVariables(input); // 경로에 다음과 같은 환경 변수가 포함된 문자열 내의 모든 환경 변수 참조를 확장.
@@ -202,7 +203,7 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
         _prevInputPath = input;
         // Folder enumeration runs off the UI thread. Results from older requests are not
         // discarded, so the last one to finish wins.
-        Task.Run(() =>
+        return Task.Run(() =>
         {
             List<string> results = new();
 
@@ -268,7 +269,7 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
         Keyboard.ClearFocus();
         _popupListBox_Keyboard = false;
         BreadcrumbBarVisible = true;
-        if (restoreSelectedFolderPath)
+        if (restoreSelectedFolderPath && SelectedFolder is not null)
             SelectedFolderPath = SelectedFolder.FilePath;
         OpenSuggestion = false;
         _prevInputPath = null;
@@ -305,17 +306,16 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
             // The flag must be set before the list gets focus. Otherwise the first selection would
             // open that folder instead of previewing it.
             _popupListBox_Keyboard = true;
-            if (!OpenSuggestion)
-                ShowSuggestion(SelectedFolderPath);
+            var suggestion = OpenSuggestion ? Task.CompletedTask : ShowSuggestion(SelectedFolderPath);
 
-            // Runs at Input priority so the popup and its item containers exist before focus moves
-            // into the list.
-            Dispatcher.InvokeAsync(() =>
+            // Runs once the suggestions have been handed to the UI thread, at Input priority so the
+            // popup and its item containers exist before focus moves into the list.
+            suggestion.ContinueWith(_ => Dispatcher.InvokeAsync(() =>
             {
                 _popupListBox!.Focus();
                 if (_popupListBox!.ItemContainerGenerator.ContainerFromIndex(0) is ListBoxItem lbitem)
                     lbitem.Focus();
-            }, System.Windows.Threading.DispatcherPriority.Input);
+            }, System.Windows.Threading.DispatcherPriority.Input));
             e.Handled = true;
             return;
         }

@@ -72,8 +72,7 @@ namespace ezZip.Model
 			DisableIfPropertyName = nameof(CompressFormat),
 			DisableIfValue = new[]
 			{
-				SevenZipCompressFormatEnum.Bzip,
-				SevenZipCompressFormatEnum.Zip
+				SevenZipCompressFormatEnum.Tar
 			}, DisableIfChangeValue = SevenZipCompressLevelEnum.Store)]
 		private SevenZipCompressLevelEnum compressLevel = SevenZipCompressLevelEnum.Store;
 

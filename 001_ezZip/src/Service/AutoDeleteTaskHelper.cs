@@ -14,15 +14,15 @@ namespace ezZip.Service
     public static class AutoDeleteTaskHelper
     {
         #region GetAutoDeleteTasks
-        public static IEnumerable<AutoDeleteTaskModel> GetAutoDeleteTasks()
+        public static IEnumerable<AutoDeleteTaskModel>? GetAutoDeleteTasks()
         {
             using (var mutex = new MutexHelper(EachMutexNames.AutoDelete))
             {
                 if (!mutex.WaitOne(TimeSpan.FromSeconds(1)))
                 {
-                    // If the mutex is not acquired within 1 second, the result is an empty list
-                    // and not an error.
-                    return Array.Empty<AutoDeleteTaskModel>();
+                    // If the mutex is not acquired within 1 second, the result is null and not an
+                    // error, so no caller writes a list over the entries it could not read.
+                    return null;
                 }
                 return JsonUtil.GetData<List<AutoDeleteTaskModel>>(EachLocalPaths.AutoDeletePath);
             }
@@ -53,7 +53,7 @@ namespace ezZip.Service
                     continue;
                 }
                 //제외 폴더가 아니어야 함
-                if (setting.AutoDeleteExceptFolders.Any(i => job.ArchivePath.StartsWith(i.FolderPath)))
+                if (setting.AutoDeleteExceptFolders.Any(i => job.ArchivePath.StartsWith(i.FolderPath.TrimEnd('\\', '/') + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)))
                 {
                     continue;
                 }
@@ -74,6 +74,10 @@ namespace ezZip.Service
             }
 
             var oldTasks = GetAutoDeleteTasks();
+            if (oldTasks == null)
+            {
+                return;
+            }
             // A path that is already listed has its entry replaced, so the newest date wins. Paths
             // are compared without regard to case.
             var addSet = new HashSet<string>(addTasks.Select(x => x.ArchivePath), StringComparer.OrdinalIgnoreCase);
@@ -117,6 +121,10 @@ namespace ezZip.Service
             }
 
             var autoDeleteTasks = GetAutoDeleteTasks();
+            if (autoDeleteTasks == null)
+            {
+                return;
+            }
 
             // The comparison uses calendar dates only, so an entry becomes due on its scheduled
             // day whatever the time of day.
@@ -138,7 +146,7 @@ namespace ezZip.Service
 
 
             // Only the entries that were removed are dropped, and entries that are not yet due are
-            // written back. If the read timed out, the list is empty, so an empty list is saved.
+            // written back.
             await SaveAutoDeleteTaskAsync(autoDeleteTasks.Except(deletedTasks));
         }
         #endregion

@@ -18,11 +18,11 @@ namespace ezZip.Util
     {
         /// <summary>
         /// Built from every value of the format enum, so adding a format to the enum makes its
-        /// extension recognised everywhere without touching this set.
+        /// extension recognised everywhere without touching this set. Extensions match in any case.
         /// </summary>
         public static readonly FrozenSet<string> SupportedExtensions = ((SevenZipCompressFormatEnum[])Enum.GetValues(typeof(SevenZipCompressFormatEnum))).Cast<SevenZipCompressFormatEnum>()
                                                                                                                                                       .Select(i => i.ToExtension())
-                                                                                                                                                      .ToFrozenSet();
+                                                                                                                                                      .ToFrozenSet(StringComparer.OrdinalIgnoreCase);
         /// <summary>
         /// Only the last extension is checked, so "a.7z.001" is not recognised here; split volumes
         /// go through GetActualArchivePath instead.
@@ -112,7 +112,7 @@ namespace ezZip.Util
                 // holds them.
                 var parentDir = Path.GetDirectoryName(path);
 
-                fileName = Path.GetFileName(parentDir) ?? Resource.Compress_NewFile;
+                fileName = Path.GetFileName(parentDir) is { Length: > 0 } parentName ? parentName : Resource.Compress_NewFile;
             }
 
             var ext = compressExt.ToExtension();
@@ -215,6 +215,9 @@ namespace ezZip.Util
                 // stay within range.
                 if (subExtension.Length != 4 || subExtension[0] != '.') continue;
                 var realExtension = subExtension[1..];
+                // A volume's name differs from the archive's in its suffix alone, so "a.txt.001"
+                // or "ab.z01" beside "a.zip" is not one of its volumes.
+                if (!Path.GetFileNameWithoutExtension(tmp).Equals(baseName.AsSpan(), StringComparison.OrdinalIgnoreCase)) continue;
 
                 var match001 = char.IsAsciiDigit(realExtension[0]) && char.IsAsciiDigit(realExtension[1]) && char.IsAsciiDigit(realExtension[2]);
                 var matchZ01 = (realExtension[0] == 'z' || realExtension[0] == 'Z') && char.IsAsciiDigit(realExtension[1]) && char.IsAsciiDigit(realExtension[2]);

@@ -8,13 +8,14 @@ namespace ezZip.Util
         {
             if (!string.IsNullOrWhiteSpace(path))
             {
-                // Folders open directly; files open their folder with the file selected.
+                // Folders open directly; files open their folder with the file selected. The path is
+                // quoted, so a comma in it does not split it.
                 Process.Start(new ProcessStartInfo
                 {
                     FileName         = "explorer.exe",
-                    Arguments        = Directory.Exists(path) ? path : "/select, \"" + path + "\"",
+                    Arguments        = Directory.Exists(path) ? "\"" + path + "\"" : "/select, \"" + path + "\"",
                     UseShellExecute  = false,
-                });
+                })?.Dispose();
             }
         }
 

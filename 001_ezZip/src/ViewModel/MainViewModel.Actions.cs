@@ -177,7 +177,7 @@ public sealed partial class MainViewModel
                 var password = string.IsNullOrEmpty(passwordViewModel.Password) ? null : passwordViewModel.Password;
                 foreach (var job in history.Jobs.Cast<JobCompressModel>())
                 {
-                    var format = Enum.GetValues<SevenZipCompressFormatEnum>().FirstOrDefault(i => i.ToExtension() == Path.GetExtension(job.ArchivePath), setting.CompressFormat);
+                    var format = Enum.GetValues<SevenZipCompressFormatEnum>().FirstOrDefault(i => i.ToExtension().Equals(Path.GetExtension(job.ArchivePath), StringComparison.OrdinalIgnoreCase), setting.CompressFormat);
                     var archivePath = ArchiveUtil.GetActualArchivePath(job.ArchivePath, out _) ? ArchiveUtil.GetArchivePath(false, format, job.InputPaths) : job.ArchivePath;
                     ArchiveProgressHelper.Compress(job.InputPaths, archivePath, format, setting.CompressLevel, SplitSizeEnum.None, null, null, password, setting.TestAfterCompress, false, TriggerSourceEnum.history);
                 }

@@ -47,7 +47,7 @@ namespace ezZip.ViewModel
         /// <summary>
         /// 지원 파일의 연결된 프로그램 측정
         /// </summary>
-        public List<FileAssociationModel> FileAssociations => Enum.GetValues(typeof(SevenZipCompressFormatEnum))
+        public List<FileAssociationModel> FileAssociations { get; } = Enum.GetValues(typeof(SevenZipCompressFormatEnum))
                                     .Cast<SevenZipCompressFormatEnum>()
                                     .Select(i => new FileAssociationModel(i, true))
                                     .ToList();
@@ -105,7 +105,7 @@ namespace ezZip.ViewModel
 
             #region 생성된 자동삭제 스케줄 목록 불러오기
             var autoDeleteTasks = new ObservableCollection<AutoDeleteTaskModel>();
-            foreach (var item in AutoDeleteTaskHelper.GetAutoDeleteTasks())
+            foreach (var item in AutoDeleteTaskHelper.GetAutoDeleteTasks() ?? [])
             {
                 autoDeleteTasks.Add(item);
             }
@@ -335,9 +335,7 @@ namespace ezZip.ViewModel
                     info.Refresh();
                 }
             });
-            // FileAssociations and AllDefaultProgramEnable are computed on each read, so bindings must
-            // be told to read them again; the models refreshed above are not the ones shown.
-            OnPropertyChanged(nameof(FileAssociations));
+            // AllDefaultProgramEnable is computed, so bindings must be told to read it again.
             OnPropertyChanged(nameof(AllDefaultProgramEnable));
         }
 
