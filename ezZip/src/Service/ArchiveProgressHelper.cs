@@ -46,7 +46,7 @@ namespace ezZip.Service
                 {
                     // The elevated process receives the same jobs, including the password that was
                     // just resolved, so it does not prompt again.
-                    return AdminRerunHelper.Rerun("-dc", new RerunDecompressModel(jobs, scanVirus, afterClose, afterOpenFolder, afterDeleteArchive, triggerSource));
+                    return AdminRerunHelper.Rerun(ArgsCommandUtil.ADMIN_RERUN_DECOMPRESS, new RerunDecompressModel(jobs, scanVirus, afterClose, afterOpenFolder, afterDeleteArchive, triggerSource));
                 }
 
                 CoreViewManager.Instance.Show<ProgressDecompressWindow>(new ProgressDecompressViewModel(jobs, scanVirus, afterClose, afterOpenFolder, afterDeleteArchive, triggerSource));
@@ -68,7 +68,7 @@ namespace ezZip.Service
                     var needAdminCondition = ExplorerUtil.IsFileNeedAdmin(jobs.Select(i => i.OutputPath));
                     if (needAdminCondition)
                     {
-                        return AdminRerunHelper.Rerun("-dc", new RerunDecompressModel(jobs, scanVirus, afterClose, afterOpenFolder, afterDeleteArchive, triggerSource));
+                        return AdminRerunHelper.Rerun(ArgsCommandUtil.ADMIN_RERUN_DECOMPRESS, new RerunDecompressModel(jobs, scanVirus, afterClose, afterOpenFolder, afterDeleteArchive, triggerSource));
                     }
                 }
 
@@ -118,7 +118,7 @@ namespace ezZip.Service
 
                 if (needAdminCondition)
                 {
-                    return AdminRerunHelper.Rerun("-c", new RerunCompressModel(jobs, compressFormat, compressLevel, splitSize, customSplitSize, customSplitCustomUnit, password, testAfterCompression, inflowCompressWindow, triggerSource));
+                    return AdminRerunHelper.Rerun(ArgsCommandUtil.ADMIN_RERUN_COMPRESS, new RerunCompressModel(jobs, compressFormat, compressLevel, splitSize, customSplitSize, customSplitCustomUnit, password, testAfterCompression, inflowCompressWindow, triggerSource));
                 }
             }
 

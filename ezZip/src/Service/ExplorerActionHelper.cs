@@ -53,46 +53,46 @@ namespace ezZip.Service
             switch (subArgCommand)
             {
                 //선택한 파일 열기
-                case "-oa":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_OPEN_ARCHIVE:
                     // Only the first path is used by "-oa" and "-d". Any other selected paths are
                     // ignored.
                     OpenArchive(filePaths[0], Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
                 //압축 풀기
-                case "-d":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_DECOMPRESS:
                     Decompress(filePaths[0], Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
-                case "-dt":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_DECOMPRESS_THIS:
                     DecompressThisPath(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
                 //압축 풀기 후 원본 삭제
-                case "-dtad":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_DECOMPRESS_THIS_AFTER_DEL:
                     DecompressThisPath_AndDelete(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
-                case "-dtsv":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_DECOMPRESS_THIS_BEFORE_SCANVIRUS:
                     DecompressThisPathBeforeScanVirus(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
                 //압축하기(초기화)
-                case "-oc":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_OPEN_COMPRESS:
                     OpenCompress(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
                 //설정값으로 압축
-                case "-c":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_COMPRESS:
                     Compress(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
-                case "-ce":
+                case ArgsCommandUtil.RIGHT_CLICK_MENU_COMPRESS_EACH:
                     Compress_Each(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
                 //파일 공유
-                case "-sh":
+                case ArgsCommandUtil.SHARE_TO:
                     ShareTo(filePaths, Fenravik.Core.Enums.TriggerSourceEnum.OutExe);
                     break;
 
