@@ -91,9 +91,7 @@ public class BaseHistoryModel
 		: this()
 	{
 		HistoryType = historyType;
-		List<BaseJobModel> list = new List<BaseJobModel>();
-		list.AddRange(jobs);
-		Jobs = list;
+		Jobs = jobs.ToList();
 		EventTime = eventTime;
 		// Needs at least one job; an empty sequence throws here. A path with no parent directory
 		// gives "-".
@@ -101,11 +99,11 @@ public class BaseHistoryModel
 		IsMultiJob = Jobs.Count > 1;
 		// Must run after IsMultiJob is set, because GetTotalSize reads it.
 		TotalSize = GetTotalSize();
-		IsError = Jobs.Any((BaseJobModel i) => i.Results.Any((ResultModel j) => j.IsError));
-		IsCancel = Jobs.Any((BaseJobModel i) => i.Results.Any((ResultModel j) => j.IsCancel));
+		IsError = Jobs.Any(i => i.Results.Any(j => j.IsError));
+		IsCancel = Jobs.Any(i => i.Results.Any(j => j.IsCancel));
 		// A failed test is flagged as a warning as well as an error.
 		IsWarning = HistoryType == HistoryTypeEnum.Test && IsError;
-		DetectVirus = Jobs.Any((BaseJobModel i) => i.DetectVirus);
+		DetectVirus = Jobs.Any(i => i.DetectVirus);
 	}
 
 	private string GetTotalSize()
@@ -120,10 +118,8 @@ public class BaseHistoryModel
 
 	private IReadOnlyList<ResultModel> ComputeResults()
 	{
-		List<ResultModel> list = new List<ResultModel>();
 		// OrderBy is stable, so results of the same progress type keep their job order.
-		list.AddRange(Jobs.SelectMany((BaseJobModel i) => i.Results).OrderBy((ResultModel j) => j.ProgressType.ToOrderbySeq()));
-		return list;
+		return Jobs.SelectMany(i => i.Results).OrderBy(j => j.ProgressType.ToOrderbySeq()).ToList();
 	}
 
 	private string ComputeHistoryName()
@@ -168,12 +164,12 @@ public class BaseHistoryModel
 
 	private bool ComputeExistsAllArchive()
 	{
-		return Jobs.All((BaseJobModel i) => File.Exists(i.ArchivePath));
+		return Jobs.All(i => File.Exists(i.ArchivePath));
 	}
 
 	private bool ComputeExistsAnyArchive()
 	{
-		return Jobs.Any((BaseJobModel i) => File.Exists(i.ArchivePath));
+		return Jobs.Any(i => File.Exists(i.ArchivePath));
 	}
 
 	private bool ComputeExistsArchiveDirectory()
@@ -187,7 +183,7 @@ public class BaseHistoryModel
 		{
 			// Retrying a compression needs every input path to still exist. Cast throws if a
 			// Compress history holds another job type.
-			return Jobs.Cast<JobCompressModel>().All((JobCompressModel i) => i.InputPaths.All(Path.Exists));
+			return Jobs.Cast<JobCompressModel>().All(i => i.InputPaths.All(Path.Exists));
 		}
 		return ComputeExistsAllArchive();
 	}

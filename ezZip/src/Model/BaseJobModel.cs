@@ -57,27 +57,27 @@ public class BaseJobModel
 	/// </summary>
 	public void AggregateSameProgressResult(ProgressTypeEnum progressType)
 	{
-		List<ResultModel> list = Results.Where((ResultModel i) => i.ProgressType == progressType).ToList();
-		if (list.Count == 0)
+		List<ResultModel> sameTypeResults = Results.Where(i => i.ProgressType == progressType).ToList();
+		if (sameTypeResults.Count == 0)
 		{
 			return;
 		}
 		// Removed first so the merged results go to the end of the list.
-		foreach (ResultModel item in list)
+		foreach (ResultModel item in sameTypeResults)
 		{
 			Results.Remove(item);
 		}
-		List<ResultModel> list2 = list.Where((ResultModel i) => i.IsError).ToList();
-		if (list2.Count > 0)
+		List<ResultModel> errorResults = sameTypeResults.Where(i => i.IsError).ToList();
+		if (errorResults.Count > 0)
 		{
 			// Aborts are dropped when any other error exists. With errors [Abort, CRC, CRC], this
 			// keeps one CRC result per distinct message.
-			Results.AddRange((list2.Any((ResultModel i) => i.SevenZipErrorType.GetValueOrDefault() != SevenZipResultEnum.Abort) ? list2.Where((ResultModel i) => i.SevenZipErrorType.GetValueOrDefault() != SevenZipResultEnum.Abort) : list2).DistinctBy((ResultModel i) => i.Message));
+			Results.AddRange((errorResults.Any(i => i.SevenZipErrorType != SevenZipResultEnum.Abort) ? errorResults.Where(i => i.SevenZipErrorType != SevenZipResultEnum.Abort) : errorResults).DistinctBy(i => i.Message));
 		}
 		else
 		{
 			// With no errors, only the first success result is kept.
-			Results.Add(list.First((ResultModel i) => !i.IsError));
+			Results.Add(sameTypeResults.First(i => !i.IsError));
 		}
 	}
 }
