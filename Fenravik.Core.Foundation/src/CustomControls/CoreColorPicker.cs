@@ -107,7 +107,7 @@ public sealed class CoreColorPicker : Control
         {
             // Brushes other than SolidColorBrush carry transparency in Opacity, e.g. alpha 128
             // gives about 0.502.
-            double newOpacity = (double)newAlpha / 255.0;
+            double newOpacity = newAlpha / 255.0;
             // The 0.001 tolerance keeps a tiny floating-point difference from creating a new brush
             // on every slider tick.
             if (Math.Abs(otherBrush.Opacity - newOpacity) <= 0.001)

@@ -21,11 +21,10 @@ internal class ListViewItemAdorner : Adorner
         : base(adornedElement)
     {
         IsHitTestVisible = false;
-        var originalBrush = new VisualBrush(adornedElement);
-        originalBrush.Stretch = Stretch.None;
-        originalBrush.AlignmentX = AlignmentX.Left;
-        originalBrush.AlignmentY = AlignmentY.Top;
-        visualBrush = originalBrush;
+        visualBrush = new VisualBrush(adornedElement);
+        visualBrush.Stretch = Stretch.None;
+        visualBrush.AlignmentX = AlignmentX.Left;
+        visualBrush.AlignmentY = AlignmentY.Top;
 
         Loaded += (s, e) =>
         {

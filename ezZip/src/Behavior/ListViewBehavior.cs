@@ -138,14 +138,8 @@ internal sealed class ListViewBehavior : Behavior<ListView>
         // The items are copied out of the ListView's live SelectedItems before assigning. A new
         // collection instance makes the two-way binding push a change even when the contents
         // match.
-        var temp = new ObservableCollection<object>();
-        foreach (var item in AssociatedObject.SelectedItems)
-        {
-            temp.Add(item);
-        }
-
         var nextList = new ObservableCollection<object>();
-        foreach (var item in temp)
+        foreach (var item in AssociatedObject.SelectedItems)
         {
             nextList.Add(item);
         }

@@ -20,9 +20,9 @@ namespace ezZip.Util
         /// Built from every value of the format enum, so adding a format to the enum makes its
         /// extension recognised everywhere without touching this set. Extensions match in any case.
         /// </summary>
-        public static readonly FrozenSet<string> SupportedExtensions = ((SevenZipCompressFormatEnum[])Enum.GetValues(typeof(SevenZipCompressFormatEnum))).Cast<SevenZipCompressFormatEnum>()
-                                                                                                                                                      .Select(i => i.ToExtension())
-                                                                                                                                                      .ToFrozenSet(StringComparer.OrdinalIgnoreCase);
+        public static readonly FrozenSet<string> SupportedExtensions = Enum.GetValues<SevenZipCompressFormatEnum>()
+                                                                           .Select(i => i.ToExtension())
+                                                                           .ToFrozenSet(StringComparer.OrdinalIgnoreCase);
         /// <summary>
         /// Only the last extension is checked, so "a.7z.001" is not recognised here; split volumes
         /// go through GetActualArchivePath instead.
