@@ -31,7 +31,7 @@ public enum CoreSettingEditorTypeEnum
     ColorPicker,
 
     /// <summary>
-    /// Uses a <c>FilePicker</c> editor (<see cref="CustomControls.CoreSettingRowFolderPicker"/>).
+    /// Uses a <c>FilePicker</c> editor (<see cref="CustomControls.CoreSettingRowFilePicker"/>).
     /// </summary>
     FilePicker,
 
@@ -46,12 +46,12 @@ public enum CoreSettingEditorTypeEnum
     Slider,
 
     /// <summary>
-    /// Uses a <c>HotkeyPicker</c> editor (<see cref="CustomControls.CoreSettingRowHotkeyPicker"/>).
+    /// Uses a <c>HotkeyPicker</c> editor (<see cref="CustomControls.CoreSettingRowHotkey"/>).
     /// </summary>
     Hotkey,
 
     /// <summary>
-    /// Uses a <c>LanguageSelector</c> editor (<see cref="CustomControls.CoreSettingRowLanguageSelector"/>).
+    /// Uses a <c>LanguageSelector</c> editor (<see cref="CustomControls.CoreSettingRowLanguage"/>).
     /// </summary>
     Language,
     

@@ -70,9 +70,9 @@ namespace Fenravik.Core.Utils
         {
             // The extension is lowercased before the registry lookup; a path without an extension
             // passes an empty name.
-            using var getMimeType = Registry.ClassesRoot.OpenSubKey(Path.GetExtension(filePath).ToLowerInvariant());
+            using var extensionKey = Registry.ClassesRoot.OpenSubKey(Path.GetExtension(filePath).ToLowerInvariant());
             // A missing key or missing "Content Type" value falls back to the generic binary type.
-            return getMimeType?.GetValue("Content Type")?.ToString()
+            return extensionKey?.GetValue("Content Type")?.ToString()
                 ?? "application/octet-stream";
         }
     }

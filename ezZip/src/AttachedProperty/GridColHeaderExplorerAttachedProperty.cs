@@ -232,7 +232,7 @@ namespace ezZip.AttachedProperty
             ListSortDirection direction)
         {
             // ListCollectionView인 경우: CustomSort 사용
-            if (view is ListCollectionView listView2)
+            if (view is ListCollectionView listCollectionView)
             {
                 // A fresh comparer per click captures the direction, so CustomSort must be
                 // replaced on every click.
@@ -243,12 +243,12 @@ namespace ezZip.AttachedProperty
                     direction);
 
                 // DeferRefresh batches the clear and assignment into one refresh instead of two.
-                using (listView2.DeferRefresh())
+                using (listCollectionView.DeferRefresh())
                 {
                     // SortDescriptions must be cleared; when both are present, ListCollectionView
                     // ignores CustomSort.
-                    listView2.SortDescriptions.Clear();
-                    listView2.CustomSort = comparer;
+                    listCollectionView.SortDescriptions.Clear();
+                    listCollectionView.CustomSort = comparer;
                 }
             }
             // 일반 CollectionView인 경우: SortDescription 사용
@@ -274,7 +274,7 @@ namespace ezZip.AttachedProperty
         {
             // Only ListCollectionView supports CustomSort, so other views fall back to the plain
             // sort without grouping.
-            if (view is not ListCollectionView listView2)
+            if (view is not ListCollectionView listCollectionView)
             {
                 // Fallback: 만약 ListCollectionView가 아니면 단순 정렬 시도
                 ApplySortPinnedEllipsis(listView, view, propertyName, direction);
@@ -286,10 +286,10 @@ namespace ezZip.AttachedProperty
                 GetDisplayTypePropertyName(listView),
                 direction);
 
-            using (listView2.DeferRefresh())
+            using (listCollectionView.DeferRefresh())
             {
-                listView2.SortDescriptions.Clear();
-                listView2.CustomSort = comparer;
+                listCollectionView.SortDescriptions.Clear();
+                listCollectionView.CustomSort = comparer;
             }
         }
 

@@ -39,7 +39,7 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
     /// Set on key presses so that only typing, and never a path set from code, refreshes the
     /// suggestions in TextChanged.
     /// </summary>
-    private bool _textInput_Keydown_Back;
+    private bool _textChangedByKey;
     /// <summary>
     /// The expanded, trimmed text from the last suggestion request; Up from the list restores it
     /// into the box.
@@ -296,7 +296,7 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
         // Any key other than Enter or Escape marks the change as typing. In a TextBox, KeyDown
         // often does not arrive for character keys, so PreviewKeyDown sets the flag for Back as
         // well.
-        _textInput_Keydown_Back = true;
+        _textChangedByKey = true;
     }
 
     private void InputText_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -329,19 +329,19 @@ internal sealed class CcFileExplorerBreadcrumBar : Control
 
         if (e.Key == Key.Back)
         {
-            _textInput_Keydown_Back = true;
+            _textChangedByKey = true;
             return;
         }
     }
 
     private void InputText_TextChanged(object sender, TextChangedEventArgs e)
     {
-        if (_textInput_Keydown_Back)
+        if (_textChangedByKey)
         {
             // Suggestions come from SelectedFolderPath, which the template is expected to bind to
             // the box's Text.
             ShowSuggestion(SelectedFolderPath);
-            _textInput_Keydown_Back = false;
+            _textChangedByKey = false;
         }
     }
 

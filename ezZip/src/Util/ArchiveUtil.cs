@@ -253,9 +253,9 @@ namespace ezZip.Util
                 }
 
                 // The main file is deleted last, after the sibling volumes.
-                GetActualArchivePath(archivePath, out var _001_Path);
+                GetActualArchivePath(archivePath, out var actualArchivePath);
 
-                File.Delete(_001_Path!);
+                File.Delete(actualArchivePath!);
 
                 return true;
             }
@@ -271,14 +271,14 @@ namespace ezZip.Util
         /// </summary>
         public static bool TryLockArchive(string archivePath)
         {
-            var tryLock = FileLockManager.Instance.TryLock(archivePath, GetSplitArchivePaths(archivePath));
+            var locked = FileLockManager.Instance.TryLock(archivePath, GetSplitArchivePaths(archivePath));
 
-            if (!tryLock)
+            if (!locked)
             {
                 CoreViewManager.Instance.ShowDialog<CoreMessageWindow>(new CoreMessageViewModel(null, Resource.Main_Locked));
             }
 
-            return tryLock;
+            return locked;
         }
 
         public static bool TryUnlockArchive(string archivePath)

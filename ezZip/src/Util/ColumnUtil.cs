@@ -16,15 +16,15 @@ namespace ezZip.Util
         {
             if (o == null) return false;
 
-            var prop_ = TypeDescriptor.GetProperties(o)[prop];
-            if (prop_ == null) return false;
+            var property = TypeDescriptor.GetProperties(o)[prop];
+            if (property == null) return false;
 
-            var value = prop_.GetValue(o);
+            var value = property.GetValue(o);
             if (value == null) return false;
 
-            if (value is EntryDisplayTypeEnum @enum)
+            if (value is EntryDisplayTypeEnum displayType)
             {
-                return @enum == target;
+                return displayType == target;
             }
             else
             {
